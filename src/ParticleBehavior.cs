@@ -17,8 +17,7 @@ public class ParticleBehavior : MonoBehaviour {
 	void Start () 
 	{
 		_particleSystem = GetComponent<ParticleSystem>();
-		// Squared once here; the loop compares a plain distance against it, so the effective
-		// radius is AffectDistance squared.
+		// Squared once here, for comparing against each particle's squared distance.
 		sqrDistance = AffectDistance * AffectDistance;
 	}
 	
@@ -33,7 +32,7 @@ public class ParticleBehavior : MonoBehaviour {
 		
 		for(int i = 0; i <= particles.GetUpperBound(0); i++)
 		{
-			float sqrDistanceToParticle = Vector3.Distance(target.position, particles[i].position);
+			float sqrDistanceToParticle = (target.position - particles[i].position).sqrMagnitude;
 			
 			if (sqrDistanceToParticle > sqrDistance)
 				continue;
