@@ -56,9 +56,7 @@ namespace UnityEngine {
             return m <= maxDistanceDelta || m == 0 ? target : current + d * (maxDistanceDelta / m);
         }
 
-        /// <summary>
-        /// In degrees, 0 to 180; 0 when either vector is zero.
-        /// </summary>
+        // In degrees, 0 to 180; 0 when either vector is zero.
         public static float Angle(Vector3 from, Vector3 to) {
             float m = from.magnitude * to.magnitude;
             return m < 1e-15f ? 0 : MathF.Acos(Math.Clamp(Dot(from, to) / m, -1, 1)) * 180 / MathF.PI;
@@ -79,9 +77,7 @@ namespace UnityEngine {
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        /// <summary>
-        /// Turns about z, then x, then y, in degrees.
-        /// </summary>
+        // Turns about z, then x, then y, in degrees.
         public static Quaternion Euler(float x, float y, float z) => Axis(Vector3.up, y) * Axis(new Vector3(1, 0, 0), x) * Axis(new Vector3(0, 0, 1), z);
 
         static Quaternion Axis(Vector3 axis, float degrees) {

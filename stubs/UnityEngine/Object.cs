@@ -7,10 +7,8 @@ namespace UnityEngine {
     public class Object {
         public string name;
 
-        /// <summary>
-        /// A GameObject leaves at the end of the frame, or once t seconds have passed; the earliest
-        /// call wins.
-        /// </summary>
+        // A GameObject leaves at the end of the frame, or once t seconds have passed; the earliest
+        // call wins.
         public static void Destroy(Object obj, float t = 0) {
             if(obj is GameObject go) go.destroyAt = System.Math.Min(go.destroyAt, Time.time + t);
         }
@@ -56,9 +54,7 @@ namespace UnityEngine {
             Engine.objects.Add(this);
         }
 
-        /// <summary>
-        /// Active in the hierarchy and not destroyed.
-        /// </summary>
+        // Active in the hierarchy and not destroyed.
         internal bool live => !gone && active && (transform.parent == null || transform.parent.gameObject.live);
 
         public void SetActive(bool value) {
@@ -79,9 +75,7 @@ namespace UnityEngine {
             return GetComponentsInChildren<T>().FirstOrDefault();
         }
 
-        /// <summary>
-        /// Itself first, then the children depth first, disabled components included.
-        /// </summary>
+        // Itself first, then the children depth first, disabled components included.
         public T[] GetComponentsInChildren<T>() {
             return components.OfType<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray();
         }
@@ -115,18 +109,14 @@ namespace UnityEngine {
     public class MonoBehaviour : Behaviour {
         internal bool awoken, started;
 
-        /// <summary>
-        /// Runs the routine at once up to its first yield; the engine resumes it from there.
-        /// </summary>
+        // Runs the routine at once up to its first yield; the engine resumes it from there.
         public void StartCoroutine(IEnumerator routine) {
             Engine.Resume(new Engine.Routine { owner = this, routine = routine });
         }
     }
 
-    /// <summary>
-    /// Keeps its place and turn relative to its parent, so children move and turn with it; scale
-    /// does not carry into the children's places.
-    /// </summary>
+    // Keeps its place and turn relative to its parent, so children move and turn with it; scale
+    // does not carry into the children's places.
     public class Transform : Component {
         internal Vector3 localPosition;
         internal Quaternion localRotation = Quaternion.identity;
@@ -148,9 +138,7 @@ namespace UnityEngine {
         public Vector3 forward => rotation * new Vector3(0, 0, 1);
         public Vector3 right => rotation * new Vector3(1, 0, 0);
 
-        /// <summary>
-        /// Setting it keeps the world position and rotation.
-        /// </summary>
+        // Setting it keeps the world position and rotation.
         public Transform parent {
             get => _parent;
             set {

@@ -60,10 +60,8 @@ namespace UnityEngine {
             particles = new List<Particle>(buffer[..size]);
         }
 
-        /// <summary>
-        /// Emits rateOverTime a second at its position with 5 s to live, then moves, pulls and ages
-        /// every particle.
-        /// </summary>
+        // Emits rateOverTime a second at its position with 5 s to live, then moves, pulls and ages
+        // every particle.
         internal void Step(float dt) {
             for(toEmit += rateOverTime * dt; toEmit >= 1; toEmit--) particles.Add(new Particle { position = transform.position, remainingLifetime = 5 });
             for(int i = 0; i < particles.Count; i++) {

@@ -69,10 +69,8 @@ namespace UnityEngine {
         public static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        /// <summary>
-        /// The nearest enabled box on a layer in the mask that the ray enters within maxDistance;
-        /// boxes that hold the origin are skipped.
-        /// </summary>
+        // The nearest enabled box on a layer in the mask that the ray enters within maxDistance;
+        // boxes that hold the origin are skipped.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) {
             hitInfo = new RaycastHit();
             direction = direction.normalized;
@@ -107,10 +105,8 @@ namespace UnityEngine {
             touching.Clear();
         }
 
-        /// <summary>
-        /// Moves the rigidbodies, sends the enter messages of boxes that begin to overlap, and
-        /// pushes a rigidbody's box out of a solid box that has none.
-        /// </summary>
+        // Moves the rigidbodies, sends the enter messages of boxes that begin to overlap, and
+        // pushes a rigidbody's box out of a solid box that has none.
         internal static void Step() {
             foreach(Rigidbody body in Engine.All<Rigidbody>()) {
                 if(body.useGravity) body.velocity += gravity * Time.deltaTime;
