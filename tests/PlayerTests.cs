@@ -25,7 +25,7 @@ public class PlayerTests : Scene {
     }
 
     [Fact]
-    public void WalksStopsJumpsAndDescends() {
+    public void WalksStopsAndJumps() {
         Rigidbody player = StandingPlayer(GroundLayer);
         Input.Hold(KeyCode.D);
         Step(20);

@@ -81,7 +81,7 @@ namespace UnityEngine {
         }
 
         public static GameObject FindGameObjectWithTag(string tag) {
-            return Engine.objects.FirstOrDefault(o => o.live && o.tag == tag);
+            return Engine.Objects.FirstOrDefault(o => o.tag == tag);
         }
     }
 
