@@ -63,9 +63,9 @@ public class PlayerControls : MonoBehaviour  {
         CalculateGroundAngle();
         CheckIfGrounded();
 
-        // The jump count resets on any frame the ground ray hits, including the frame a jump
-        // starts from the ground.
-        if (_grounded) {
+        // The jump count resets on frames the ground ray hits while not rising, so the first
+        // frames of a jump, while the ray still reaches the floor, keep their count.
+        if (_grounded && _rigidbody.velocity.y <= 0) {
             _jumpsSinceLastGrounded = 0;
         }
         Move(GetRequestedMovingDirection());
@@ -107,13 +107,13 @@ public class PlayerControls : MonoBehaviour  {
             _rigidbody.velocity = new Vector3(_rigidbody.velocity.x, -v.y, _rigidbody.velocity.z);
 
         // NONE is its own bit (0x1), so equality is the test for no keys held; deceleration steps
-        // toward zero by vDd per frame.
+        // the current speed toward zero by vDd per frame and stops at zero.
         if(direction.Equals(MovementDirection.NONE) && !v.x.Equals(0)) {
             float x = 0;
             MovementDirection dir = GetCurrentMovingDirection();
             // With no horizontal velocity neither bit is set and x stays 0.
-            if(Convert.ToBoolean(dir & MovementDirection.RIGHT)) x = Math.Abs(v.x) - vDd;
-            if(Convert.ToBoolean(dir & MovementDirection.LEFT)) x = -Math.Abs(v.x) + vDd;
+            if(Convert.ToBoolean(dir & MovementDirection.RIGHT)) x = Math.Max(Math.Abs(_rigidbody.velocity.x) - vDd, 0);
+            if(Convert.ToBoolean(dir & MovementDirection.LEFT)) x = Math.Min(-Math.Abs(_rigidbody.velocity.x) + vDd, 0);
             _rigidbody.velocity = new Vector3(x, _rigidbody.velocity.y, _rigidbody.velocity.z);
         }
 

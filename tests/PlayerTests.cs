@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -32,8 +31,15 @@ public class PlayerTests : Scene {
         Assert.Equal(5, player.velocity.x, 3);
         Assert.True(player.transform.position.x > 1);
         Input.Hold();
-        Step(20);
-        Assert.True(Math.Abs(player.velocity.x) < 0.5f);
+        Step(2);
+        Assert.Equal(3.4f, player.velocity.x, 3);
+        Step(18);
+        Assert.Equal(0, player.velocity.x);
+        Input.Hold(KeyCode.D);
+        Step();
+        Input.Hold();
+        Step(5);
+        Assert.Equal(0, player.velocity.x);
         Assert.True(Jump(player));
     }
 
